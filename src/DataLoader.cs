@@ -523,9 +523,8 @@ namespace VELNONIA.OzDataLoader
 
                     DateTime end = RawDatas.Last().AcquiredAt;
                     DateTime dtLast = timeGen.StartTime;
-                    // Samples at or after the last bucket boundary below end, including the final
-                    // sample, fall into no bucket and are not averaged.
-                    for (DateTime dt = timeGen.Current; dt < end; dt = timeGen.Next)
+                    // Runs until the bucket that holds the final sample has been averaged.
+                    for (DateTime dt = timeGen.Current; dtLast <= end; dt = timeGen.Next)
                     {
                         ozGen.BeginSum();
                         var ee = queryExp.Where(w => w.AcquiredAt >= dtLast && w.AcquiredAt < dt).OrderBy(w => w.AcquiredAt);

@@ -1,0 +1,9 @@
+namespace VELNONIA.OzAlgrithm
+{
+    /// <summary>
+    /// A range averaging interval; DataLoader only declares a field of it.
+    /// </summary>
+    public class RangeAvgItem
+    {
+    }
+}
