@@ -14,11 +14,32 @@ namespace System.Data.SqlServerCe
         private SqlCeConnection _connection;
         private SqlCeTransaction _transaction;
 
-        public override string CommandText { get { return _inner.CommandText; } set { _inner.CommandText = value; } }
-        public override int CommandTimeout { get { return _inner.CommandTimeout; } set { _inner.CommandTimeout = value; } }
-        public override CommandType CommandType { get { return _inner.CommandType; } set { _inner.CommandType = value; } }
+        public override string CommandText
+        {
+            get { return _inner.CommandText; }
+            set { _inner.CommandText = value; }
+        }
+
+        public override int CommandTimeout
+        {
+            get { return _inner.CommandTimeout; }
+            set { _inner.CommandTimeout = value; }
+        }
+
+        public override CommandType CommandType
+        {
+            get { return _inner.CommandType; }
+            set { _inner.CommandType = value; }
+        }
+
         public override bool DesignTimeVisible { get; set; }
-        public override UpdateRowSource UpdatedRowSource { get { return _inner.UpdatedRowSource; } set { _inner.UpdatedRowSource = value; } }
+
+        public override UpdateRowSource UpdatedRowSource
+        {
+            get { return _inner.UpdatedRowSource; }
+            set { _inner.UpdatedRowSource = value; }
+        }
+
         protected override DbParameterCollection DbParameterCollection { get { return _inner.Parameters; } }
 
         protected override DbConnection DbConnection
@@ -47,12 +68,35 @@ namespace System.Data.SqlServerCe
             }
         }
 
-        public override void Cancel() { _inner.Cancel(); }
-        public override void Prepare() { _inner.Prepare(); }
-        public override int ExecuteNonQuery() { return _inner.ExecuteNonQuery(); }
-        public override object ExecuteScalar() { return _inner.ExecuteScalar(); }
-        protected override DbParameter CreateDbParameter() { return _inner.CreateParameter(); }
-        protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior) { return _inner.ExecuteReader(behavior); }
+        public override void Cancel()
+        {
+            _inner.Cancel();
+        }
+
+        public override void Prepare()
+        {
+            _inner.Prepare();
+        }
+
+        public override int ExecuteNonQuery()
+        {
+            return _inner.ExecuteNonQuery();
+        }
+
+        public override object ExecuteScalar()
+        {
+            return _inner.ExecuteScalar();
+        }
+
+        protected override DbParameter CreateDbParameter()
+        {
+            return _inner.CreateParameter();
+        }
+
+        protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior)
+        {
+            return _inner.ExecuteReader(behavior);
+        }
 
         protected override void Dispose(bool disposing)
         {

@@ -39,9 +39,21 @@ namespace System.Data.SqlServerCe
         public override string DataSource { get { return Inner.DataSource; } }
         public override string ServerVersion { get { return Inner.ServerVersion; } }
         public override ConnectionState State { get { return Inner.State; } }
-        public override void ChangeDatabase(string databaseName) { Inner.ChangeDatabase(databaseName); }
-        public override void Open() { Inner.Open(); }
-        public override void Close() { Inner.Close(); }
+
+        public override void ChangeDatabase(string databaseName)
+        {
+            Inner.ChangeDatabase(databaseName);
+        }
+
+        public override void Open()
+        {
+            Inner.Open();
+        }
+
+        public override void Close()
+        {
+            Inner.Close();
+        }
 
         protected override DbTransaction BeginDbTransaction(IsolationLevel isolationLevel)
         {

@@ -18,8 +18,16 @@ namespace System.Data.SqlServerCe
         internal SqliteTransaction Inner { get; }
         public override IsolationLevel IsolationLevel { get { return Inner.IsolationLevel; } }
         protected override DbConnection DbConnection { get { return _connection; } }
-        public override void Commit() { Inner.Commit(); }
-        public override void Rollback() { Inner.Rollback(); }
+
+        public override void Commit()
+        {
+            Inner.Commit();
+        }
+
+        public override void Rollback()
+        {
+            Inner.Rollback();
+        }
 
         protected override void Dispose(bool disposing)
         {
