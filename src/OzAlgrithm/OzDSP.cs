@@ -113,7 +113,7 @@ namespace VELNONIA.OzAlgrithm
             double[] column = new double[length];
             for (int i = start; i <= reference; i++)
             {
-                double density = Ozone(Math.Max(i - 1, start), Math.Min(i + 1, reference), false, out double unused);
+                double density = Ozone(Math.Max(i - 1, start), Math.Min(i + 1, reference), false, out _);
                 column[i] = (i > start ? column[i - 1] : 0) + (double.IsNaN(density) ? 0 : density * resolution);
             }
             double[] sigmas = { param.Sigma266, param.Sigma289, 0 };
