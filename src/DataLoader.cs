@@ -243,7 +243,7 @@ namespace VELNONIA.OzDataLoader
         /// </summary>
         public void AddRawData(OzRawData rawData)
         {
-            _lstRawData.Add(rawData);
+            lock (_lstRawData) _lstRawData.Add(rawData);
             if (RawDataLoaded != null) RawDataLoaded.Invoke(this, new RawDataLoadedEventArgs() { Data = rawData });
         }
 
@@ -267,10 +267,17 @@ namespace VELNONIA.OzDataLoader
                         // The begin and end events are raised on the worker thread, not on the
                         // caller's thread.
                         NotifyLoadingCaculatedDataBegin();
-                        if ((int)algrithm != 0) OnRequestLoadCaculatedData(algrithm, range);
-                        NotifyLoadingCaculatedDataEnd();
-                        // Clears the field so the next request can start a new worker.
-                        _loadCaculatedDataThread = null;
+                        try
+                        {
+                            if ((int)algrithm != 0) OnRequestLoadCaculatedData(algrithm, range);
+                        }
+                        finally
+                        {
+                            // Also after a failed run: raises the end event and clears the field so
+                            // the next request can start a new worker.
+                            NotifyLoadingCaculatedDataEnd();
+                            _loadCaculatedDataThread = null;
+                        }
                     });
                 _loadCaculatedDataThread.RunWorkerAsync();
             }
@@ -470,7 +477,7 @@ namespace VELNONIA.OzDataLoader
 
         public void ClearData()
         {
-            _lstRawData.Clear();
+            lock (_lstRawData) _lstRawData.Clear();
             _lstStateData.Clear();
             if (ClearDataRequested != null) ClearDataRequested.Invoke(this, new EventArgs());
         }
@@ -479,7 +486,7 @@ namespace VELNONIA.OzDataLoader
         {
             // Removes records up to one second after dt, which matches the one-second margin used
             // in ProcessData.
-            _lstRawData.RemoveAll(data => data.AcquiredAt < dt.AddSeconds(1));
+            lock (_lstRawData) _lstRawData.RemoveAll(data => data.AcquiredAt < dt.AddSeconds(1));
             _lstStateData.RemoveAll(state => state.AcquiredAt < dt.AddSeconds(1));
         }
 
@@ -490,9 +497,13 @@ namespace VELNONIA.OzDataLoader
         private void ProcessData(OzAlgrithms selectedAlgrithms, DateTimeRange range, DataCaculatedCallback callback)
         {
             OzAlgrithms[] algrithmArr = GetAlgrihmArray(selectedAlgrithms);
+            // Works on a copy of the list, so samples added or cleared by another thread meanwhile
+            // do not break the run.
+            OzRawData[] rawDatas;
+            lock (_lstRawData) rawDatas = _lstRawData.ToArray();
             // Each end of the range is widened by one second; this query runs again each time it
             // is enumerated.
-            var queryExp = from data in _lstRawData
+            var queryExp = from data in rawDatas
                            where data.AcquiredAt < range.EndTime.AddSeconds(1) && data.AcquiredAt > range.StartTime.AddSeconds(-1)
                            orderby data.AcquiredAt
                            select data;
@@ -519,9 +530,9 @@ namespace VELNONIA.OzDataLoader
                     // The buckets span the whole list, starting at its first element and ending at
                     // its last, not at the range. Because the list is kept in insertion order,
                     // this assumes it was filled in time order.
-                    timeGen.StartTime = RawDatas[0].AcquiredAt;
+                    timeGen.StartTime = rawDatas[0].AcquiredAt;
 
-                    DateTime end = RawDatas.Last().AcquiredAt;
+                    DateTime end = rawDatas.Last().AcquiredAt;
                     DateTime dtLast = timeGen.StartTime;
                     // Runs until the bucket that holds the final sample has been averaged.
                     for (DateTime dt = timeGen.Current; dtLast <= end; dt = timeGen.Next)

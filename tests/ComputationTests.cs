@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using LidarWare.Tools;
 using VELNONIA.OzData;
 using VELNONIA.OzDataLoader;
@@ -92,6 +93,42 @@ namespace OzDataLoader.Tests
                 float[] actual = results[b].Data.ToFloatArray();
                 for (int i = 0; i < expected.Length; i++) Assert.Equal(expected[i], actual[i], 2);
             }
+        }
+
+        [Fact]
+        public void ARunThatFailsOrMeetsNewSamplesStillEndsAndFreesTheLoader()
+        {
+            DataLoader loader = new DataLoader() { TimeAverageType = AverageType.Minute1 };
+            for (int i = 0; i < 30; i++) loader.AddRawData(Samples.Sample(T0.AddMinutes(i), Ozone));
+            DateTimeRange range = new DateTimeRange() { StartTime = T0, EndTime = T0.AddMinutes(29) };
+            ManualResetEventSlim ended = new ManualResetEventSlim();
+            loader.LoadingCaculatedDataEnd += (s, e) => ended.Set();
+            EventHandler<NotifyCaculatedDataEventArgs> fail = (s, e) => { throw new InvalidOperationException(); };
+            loader.CaculatedDataLoaded += fail;
+            loader.LoadCaculatedDataAsync(OzAlgrithms.CAN, range);
+            Assert.True(ended.Wait(60000));
+            ended.Reset();
+            loader.CaculatedDataLoaded -= fail;
+
+            // From the first result on, until the run ends, another thread adds a sample and clears all.
+            int results = 0;
+            ManualResetEventSlim arriving = new ManualResetEventSlim();
+            loader.CaculatedDataLoaded += (s, e) => { results++; arriving.Set(); };
+            OzRawData later = Samples.Sample(T0.AddHours(1), 0);
+            Thread device = new Thread(() =>
+            {
+                arriving.Wait();
+                for (int i = 0; i < 1000000 && !ended.IsSet; i++)
+                {
+                    loader.AddRawData(later);
+                    loader.ClearDataBefore(later.AcquiredAt);
+                }
+            });
+            device.Start();
+            // The loader is freed just after the end event, so the request is repeated until it starts.
+            for (int i = 0; i < 1000 && !arriving.Wait(10); i++) loader.LoadCaculatedDataAsync(OzAlgrithms.CAN, range);
+            device.Join();
+            Assert.Equal(30, results);
         }
 
         [Fact]
