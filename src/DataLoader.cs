@@ -538,8 +538,8 @@ namespace VELNONIA.OzDataLoader
                     for (DateTime dt = timeGen.Current; dtLast <= end; dt = timeGen.Next)
                     {
                         ozGen.BeginSum();
-                        var ee = queryExp.Where(w => w.AcquiredAt >= dtLast && w.AcquiredAt < dt).OrderBy(w => w.AcquiredAt);
-                        foreach (var data in ee)
+                        var bucketData = queryExp.Where(w => w.AcquiredAt >= dtLast && w.AcquiredAt < dt).OrderBy(w => w.AcquiredAt);
+                        foreach (var data in bucketData)
                         {
                             ozGen.Sum(data);
                             index++;
