@@ -269,7 +269,7 @@ namespace VELNONIA.OzDataLoader
                         NotifyLoadingCaculatedDataBegin();
                         try
                         {
-                            if ((int)algrithm != 0) OnRequestLoadCaculatedData(algrithm, range);
+                            if (algrithm != 0) OnRequestLoadCaculatedData(algrithm, range);
                         }
                         finally
                         {
@@ -322,7 +322,7 @@ namespace VELNONIA.OzDataLoader
                     dbFile.Oz_dev.InsertOnSubmit(new Oz_dev()
                     {
                         DevID = this.DevID,
-                        ComputingParam = LidarWare.Tools.Serializer.ToXmlString<OzComputeParam>(ComputeParam),
+                        ComputingParam = Serializer.ToXmlString(ComputeParam),
                         DevName = this.DevName,
                         Comment = comment,
                     });
@@ -425,7 +425,7 @@ namespace VELNONIA.OzDataLoader
                     {
                         foreach (OzAlgrithms ag in requiredOzAlgrithms)
                         {
-                            float[] vals = (GetDataFromProcessResultByAlgrithmItem(result, ag)).ToFloatArray();
+                            float[] vals = GetDataFromProcessResultByAlgrithmItem(result, ag).ToFloatArray();
                             // The name has one-second precision, for example 20240105 083007_CAN
                             // with no space. Two results with the same second and algorithm
                             // overwrite each other.
@@ -664,7 +664,7 @@ namespace VELNONIA.OzDataLoader
             {
                 // Treats the selection as a bit mask. Any enum value sharing a bit with it is
                 // included, so a composite enum value would also match.
-                if (((int)v & (int)algrithms) != 0)
+                if ((v & algrithms) != 0)
                     lst.Add(v);
             }
             return lst.ToArray();
