@@ -426,9 +426,8 @@ namespace VELNONIA.OzDataLoader
                         foreach (OzAlgrithms ag in requiredOzAlgrithms)
                         {
                             float[] vals = GetDataFromProcessResultByAlgrithmItem(result, ag).ToFloatArray();
-                            // The name has one-second precision, for example 20240105 083007_CAN
-                            // with no space. Two results with the same second and algorithm
-                            // overwrite each other.
+                            // The name has one-second precision, for example 20240105083007_CAN.csv.
+                            // Two results with the same second and algorithm overwrite each other.
                             string fileName = System.IO.Path.Combine(savedPath, string.Format("{0}{1:D2}{2:D2}{3:D2}{4:D2}{5:D2}_{6}.csv",
                                 acquiredAt.Year, acquiredAt.Month, acquiredAt.Day, acquiredAt.Hour, acquiredAt.Minute, acquiredAt.Second, ag.ToString()));
                             using (System.IO.StreamWriter sw = new System.IO.StreamWriter(fileName))
@@ -673,9 +672,6 @@ namespace VELNONIA.OzDataLoader
 
     public enum ExportFileType
     {
-        /// <summary>
-        /// Not referenced in this file.
-        /// </summary>
         ExcelCSV = 0, BIN = 1
     }
 }
