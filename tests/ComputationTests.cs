@@ -117,7 +117,7 @@ namespace OzDataLoader.Tests
             OzRawData later = Samples.Sample(T0.AddHours(1), 0);
             Thread device = new Thread(() =>
             {
-                arriving.Wait();
+                arriving.Wait(60000);
                 for (int i = 0; i < 1000000 && !ended.IsSet; i++)
                 {
                     loader.AddRawData(later);
